@@ -246,6 +246,9 @@ namespace Fillwords.Controllers
 
             if (isGameComplete)
             {
+                // The last pack is done: there is no next level to move to, so the player goes to
+                // the pack selection, which OnMainMenuClick allows only once the round is over.
+                _levelComplete = false;
                 OnMainMenuClick();
                 Social.ReportProgress(GPGSIds.Achievements[Singleton<PacksInfo>.Instance.PacksCount - 1], 100, result => { });
             }
