@@ -189,7 +189,7 @@ namespace Fillwords.Example
 		/// <summary>
 		/// The player's finger: down on the first letter of the board that matches, over the next ones, up.
 		/// </summary>
-		private string Trace(string word)
+		public string Trace(string word)
 		{
 			if (!board.gameObject.activeInHierarchy)
 			{

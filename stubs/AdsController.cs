@@ -1,6 +1,7 @@
-// Stand-in for the ad network: a banner that shows and hides, and a rewarded video that loads over a
-// frame, tells GameController when it has loaded, "plays" and rewards.
+// Stand-in for the ad network: a banner that shows and hides, and a rewarded video that loads in a
+// second, tells GameController when it has loaded, "plays" and rewards.
 using System;
+using DG.Tweening;
 using Fillwords.Utils;
 
 namespace Fillwords.Controllers
@@ -16,13 +17,18 @@ namespace Fillwords.Controllers
 
 		public bool IsBannerShown { get; private set; }
 
-		private void Update()
+		private void Start()
 		{
-			if (!_rewardedVideoLoaded)
+			LoadRewardedVideo();
+		}
+
+		private void LoadRewardedVideo()
+		{
+			DOTween.Sequence().InsertCallback(1f, () =>
 			{
 				_rewardedVideoLoaded = true;
 				Singleton<GameController>.Instance.OnRewardedVideoLoaded();
-			}
+			});
 		}
 
 		public void ShowBannerAd()
@@ -47,6 +53,7 @@ namespace Fillwords.Controllers
 				_rewardedVideoLoaded = false;
 				UnityEngine.Debug.Log("Ads: rewarded video played for " + placement);
 				onRewarded();
+				LoadRewardedVideo();
 			}
 		}
 	}
