@@ -206,12 +206,9 @@ namespace Fillwords.Example
 				}
 				traced.Add(index);
 			}
-			foreach (int index in traced)
+			board.OnCharacterPointerDown(traced[0]);
+			foreach (int index in traced.Skip(1))
 			{
-				if (index == traced[0])
-				{
-					board.OnCharacterPointerDown(index);
-				}
 				board.OnCharacterPointerEnter(index);
 			}
 			board.OnPointerUp();
