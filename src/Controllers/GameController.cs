@@ -108,6 +108,7 @@ namespace Fillwords.Controllers
             if (_isScoringLevel && _packId >= 0)
             {
                 PlayerSettings.Instance.PlayingLevelTime += (int) _playingLevelTime;
+                _playingLevelTime = 0;
             }
         }
 
