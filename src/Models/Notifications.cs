@@ -8,7 +8,7 @@ namespace Fillwords.Models
 	{
 		private static readonly int DailyLevelNotificationId = 2000;
 		private static readonly int SaleNotificationId = 2;
-		private static readonly int TextNotificationId = 1000;
+		private static readonly int TestNotificationId = 1000;
 
 		private static Notifications _instance;
 
@@ -58,7 +58,7 @@ namespace Fillwords.Models
 		/// </summary>
 		public void TestNotification(int delaySec = 10)
 		{
-			NotificationUtil.NotificationMessage(TextNotificationId,
+			NotificationUtil.NotificationMessage(TestNotificationId,
 				"Test Notification Title",
 				"Test Notification Title",
 				"Message",
