@@ -43,7 +43,7 @@ namespace Fillwords.Models
 				}
 				// Format is "key;value;key;value"; an odd count of parts means a truncated string
 				// and yields an empty state with version 0.
-				string[] keyValuePairs = data.Trim().Split(';');
+				string[] keyValuePairs = data.Trim().Split(Delimiter);
 				if (keyValuePairs.Length % 2 != 0)
 				{
 					return;
