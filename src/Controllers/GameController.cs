@@ -343,7 +343,7 @@ namespace Fillwords.Controllers
                 charactersBoardController.ShowTutorial(wordsListController.GetFirstUnguessedWord());
             }
 
-            if ((_packId > 1 || _levelId >= Consts.RateAppDialogMinPassedLevelsCount))
+            if (_packId > 1 || _levelId >= Consts.RateAppDialogMinPassedLevelsCount)
             {
                 if (RateAppDialogController.IsDialogAvailable())
                 {
